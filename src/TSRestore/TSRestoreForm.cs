@@ -234,6 +234,9 @@ namespace TSRestore {
             if (count == 0) {
                 buttonExec.Enabled = false;
             }
+            else {
+                buttonExec.Enabled = true;
+            }
         }
 
         /// <summary>
@@ -450,6 +453,9 @@ namespace TSRestore {
 
             // 検索範囲が変わる
             i = rangeOff;
+            if (i < 0) {
+                i = 0;
+            }
             if (i > strLength) {
                 i = strLength;
             }
@@ -475,7 +481,7 @@ namespace TSRestore {
 
                 // 数値なら取り出す
                 if (numOk) {
-                     str.Append(ch);
+                     str.Append((int)Char.GetNumericValue(ch));
                 }
                 // 数値以外の場合
                 else {
@@ -715,9 +721,8 @@ namespace TSRestore {
                 }
 
                 // 解析実行
-                if (mode) {
-                    // When AnalyzeDateTime failed, newDate still holds the original write time, so
-                    // this call writes that time back and also copies it into the creation time.
+                // A file whose date is no longer found is left as it is and counted as a failure.
+                if (mode && list.Items[i].SubItems[SUBITEM_NEW_DATETIME].Tag != null) {
                     retBool = changeFiletime(fileName, newDate, out message);
                     if(retBool) {
                         list.Items[i].SubItems[SUBITEM_STATUS].Text = "○";
@@ -732,7 +737,7 @@ namespace TSRestore {
                         ret = false;
                     }
                 }
-                // 解析のみ
+                // 解析のみ、または日付なし
                 else {
                     if (list.Items[i].SubItems[SUBITEM_NEW_DATETIME].Tag == null) {
                         message = "日付時刻を取得・判別できません";
@@ -822,11 +827,17 @@ namespace TSRestore {
                 {
                     string message = "";
                     // Both creation and write time go back to the saved original write time, since
-                    // the original creation time is never kept. The result of the call is not
-                    // checked.
-                    changeFiletime(fileName, date, out message);
-                    list.Items[i].SubItems[SUBITEM_STATUS].Text = "";
-                    list.Items[i].ForeColor = Color.Black;
+                    // the original creation time is never kept. A file that cannot be put back is
+                    // marked as failed.
+                    if (changeFiletime(fileName, date, out message)) {
+                        list.Items[i].SubItems[SUBITEM_STATUS].Text = "";
+                        list.Items[i].ForeColor = Color.Black;
+                    }
+                    else {
+                        list.Items[i].SubItems[SUBITEM_STATUS].Text = "×";
+                        list.Items[i].SubItems[SUBITEM_MESSAGE].Text = message;
+                        list.Items[i].ForeColor = Color.Red;
+                    }
                 }
             }
 

@@ -185,10 +185,19 @@ namespace TSRestore.Tests
             using (var form = Open())
             {
                 TextBox range = Get<TextBox>(form, "textLen");
-                range.Text = "10:8";
+                range.Text = "0:3";
                 Drop(form, file);
+                Assert.False(Get<Button>(form, "buttonExec").Enabled);
+
+                range.Text = "10:8";
+                Click(form, "buttonRedraw");
                 Assert.Equal("2020/01/01 00:00:00", Row(form, file)[NEW_DATETIME].Text);
                 Assert.Equal(Color.White, range.BackColor);
+                Assert.True(Get<Button>(form, "buttonExec").Enabled);
+
+                range.Text = "-3:";
+                Click(form, "buttonRedraw");
+                Assert.Equal("2019/03/05 00:00:00", Row(form, file)[NEW_DATETIME].Text);
 
                 range.Text = "a:b";
                 Assert.Equal(Color.Red, range.BackColor);

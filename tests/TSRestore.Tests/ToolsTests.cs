@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Tools.File;
@@ -111,6 +112,24 @@ namespace TSRestore.Tests
             Assert.Equal(9, back.GetInitialInteger("Missing", 9));
             Assert.True(back.GetFlag("Missing", true));
             Assert.True(back.GetSystemFlag("Name", true));
+        }
+
+        [Fact]
+        public void XmlSettingKeepsValuesForAnyUserName()
+        {
+            // The user name is fixed for a process, so a C# script runs in another one whose user
+            // name has a space and starts with a digit.
+            string script = Path.Combine(dir, "user.csx");
+            File.WriteAllText(script, "var s = new Tools.File.XmlSetting(@\"" + Path.Combine(dir, "user.xml") + "\");\n"
+                                    + "var saved = s.SetString(\"Name\", \"abc\") && s.Save() && s.Load();\n"
+                                    + "Console.Write(Environment.UserName + \":\" + saved + \":\" + s.GetString(\"Name\"));\n");
+            var start = new ProcessStartInfo("csharp", "-r:\"" + typeof(XmlSetting).Assembly.Location + "\" \"" + script + "\"")
+                        { UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables["USER"] = "1st user";
+            using (var process = Process.Start(start))
+            {
+                Assert.Equal("1st user:True:abc", process.StandardOutput.ReadToEnd());
+            }
         }
 
         [Fact]

@@ -422,9 +422,10 @@ namespace Tools.File
         public static bool LoadLocation(Form form, string file)
         {
             // Each record is keyed by exe name and Windows user name, so several programs and
-            // users can share one file. Example: /root/<exe name>/<user name>/Location.
-            string appName = XmlLocation.GetExeName();
-            string userName = System.Environment.UserName;
+            // users can share one file. Example: /root/<exe name>/<user name>/Location. Both names
+            // are encoded as XML names, so a space or a leading digit is kept.
+            string appName = System.Xml.XmlConvert.EncodeLocalName(XmlLocation.GetExeName());
+            string userName = System.Xml.XmlConvert.EncodeLocalName(System.Environment.UserName);
             XmlLocation loc = new XmlLocation(file);
 
             loc.NodePath = appName + "/" + userName;
@@ -488,8 +489,8 @@ namespace Tools.File
         //--------------------------------------------------------------------
         public static bool SaveLocation(Form form, string file)
         {
-            string appName = XmlLocation.GetExeName();
-            string userName = System.Environment.UserName;
+            string appName = System.Xml.XmlConvert.EncodeLocalName(XmlLocation.GetExeName());
+            string userName = System.Xml.XmlConvert.EncodeLocalName(System.Environment.UserName);
             XmlLocation loc = new XmlLocation(file);
 
             loc.NodePath = appName + "/" + userName;

@@ -158,10 +158,11 @@ namespace Tools.File {
 		/// </summary>
 		private string MakeUserNodePath(string itemNode) {
 			//EXEファイル名
-			string exeName = GetExeName();
+			string exeName = System.Xml.XmlConvert.EncodeLocalName(GetExeName());
 
 			//ユーザー名
-			string user = System.Environment.UserName;
+			// Exe and user names are encoded as XML names, so a space or a leading digit is kept.
+			string user = System.Xml.XmlConvert.EncodeLocalName(System.Environment.UserName);
 
 			//パスを作成する
 			string path = "/" + nodeRoot + "/" + exeName + "/" + user;
@@ -182,7 +183,7 @@ namespace Tools.File {
 		/// </summary>
 		private string MakeInitialNodePath(string itemNode) {
 			//EXEファイル名
-			string exeName = GetExeName();
+			string exeName = System.Xml.XmlConvert.EncodeLocalName(GetExeName());
 
 			//パスを作成する
 			string path = "/" + nodeRoot + "/" + exeName + "/" + nodeInitialSetting;
@@ -199,7 +200,7 @@ namespace Tools.File {
 		/// </summary>
 		private string MakeSystemNodePath(string itemNode) {
 			//EXEファイル名
-			string exeName = GetExeName();
+			string exeName = System.Xml.XmlConvert.EncodeLocalName(GetExeName());
 
 			//パスを作成する
 			string path = "/" + nodeRoot + "/" + exeName + "/" + nodeSystemSetting;
