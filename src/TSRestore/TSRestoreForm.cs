@@ -411,7 +411,7 @@ namespace TSRestore {
         /// <summary>
         /// リストビューの幅調整
         /// </summary>
-        private void adjusttListView() {
+        private void adjustListView() {
 
             for (int i = 0; i < listViewFile.Columns.Count; i++) {
                 // Width -2 sizes each column to fit both header and content. The file name column
@@ -449,7 +449,7 @@ namespace TSRestore {
 
             int strLength = targetName.Length;
             int i = 0;
-            bool intOut = true;
+            bool loop = true;
 
             // 検索範囲が変わる
             i = rangeOff;
@@ -466,7 +466,7 @@ namespace TSRestore {
             StringBuilder str = new StringBuilder();
             // The loop runs one index past strLength, so the last digit run is flushed through the
             // non-digit branch before the loop exits.
-            for (; intOut; i++) {
+            for (; loop; i++) {
 
                 // 数字部分取り出し
                 Char ch = ' ';
@@ -476,7 +476,7 @@ namespace TSRestore {
                     numOk = Char.IsNumber(ch);
                 }
                 else {
-                    intOut = false;     // 終端に達したので終了する
+                    loop = false;       // 終端に達したので終了する
                 }
 
                 // 数値なら取り出す
@@ -759,7 +759,7 @@ namespace TSRestore {
             }
 
             // リストビューの幅調整
-            adjusttListView();
+            adjustListView();
 
             // 結果表示
             if (mode) {
@@ -930,22 +930,22 @@ namespace TSRestore {
             if (textLen.Text.Length == 0) {
                 return true;
             }
-            string strCorret = textLen.Text;
+            string strRange = textLen.Text;
 
-            string[] strCorrets;
+            string[] strRanges;
             string strSize;
             string strStart;
-            strCorrets = strCorret.Split(':');
-            if (0 < strCorrets.Length) {
-                strStart  = strCorrets[0].Trim();;
+            strRanges = strRange.Split(':');
+            if (0 < strRanges.Length) {
+                strStart  = strRanges[0].Trim();;
                 if (0 < strStart.Length) {
                     if (false == int.TryParse(strStart, out rangeOff)) {
                         return false;
                     }
                 }
             }
-            if (1 < strCorrets.Length) {
-                strSize = strCorrets[1].Trim();
+            if (1 < strRanges.Length) {
+                strSize = strRanges[1].Trim();
                 if (0 < strSize.Length) {
                     if (false == int.TryParse(strSize, out rangeSize)) {
                         return false;
