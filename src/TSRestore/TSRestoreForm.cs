@@ -349,7 +349,7 @@ namespace TSRestore {
                 }
             }
             catch (System.Exception ex) {
-                System.Diagnostics.Debug.Print(strClassName + ": help Error[" + ")\n" + ex.StackTrace);
+                System.Diagnostics.Debug.Print(strDebugTitle + "help Error[" + ")\n" + ex.StackTrace);
             }
         }
 
@@ -417,7 +417,7 @@ namespace TSRestore {
                 // Width -2 sizes each column to fit both header and content. The file name column
                 // is then capped at 200.
                 this.listViewFile.Columns[i].Width = -2;
-                if (i == 0 && this.listViewFile.Columns[i].Width > 200) {
+                if (i == SUBITEM_FILENAME && this.listViewFile.Columns[i].Width > 200) {
                     this.listViewFile.Columns[i].Width = 200;
                 }
             }
@@ -708,7 +708,6 @@ namespace TSRestore {
                 string message = "";
                 // In preview mode, an item whose date was detected counts as a success.
                 bool ret = true;
-                bool retBool = true;
                 DateTime newDate;
                 if (AnalyzeDateTime(fileName, date, rangeOff, rangeSize, out newDate)) {
                      list.Items[i].SubItems[SUBITEM_NEW_DATETIME].Text = newDate.ToString("yyyy/MM/dd HH:mm:ss");
@@ -723,8 +722,7 @@ namespace TSRestore {
                 // 解析実行
                 // A file whose date is no longer found is left as it is and counted as a failure.
                 if (mode && list.Items[i].SubItems[SUBITEM_NEW_DATETIME].Tag != null) {
-                    retBool = changeFiletime(fileName, newDate, out message);
-                    if(retBool) {
+                    if (changeFiletime(fileName, newDate, out message)) {
                         list.Items[i].SubItems[SUBITEM_STATUS].Text = "○";
                         list.Items[i].ForeColor = Color.Blue;
                         ret = true;
@@ -937,7 +935,7 @@ namespace TSRestore {
             string strStart;
             strRanges = strRange.Split(':');
             if (0 < strRanges.Length) {
-                strStart  = strRanges[0].Trim();;
+                strStart  = strRanges[0].Trim();
                 if (0 < strStart.Length) {
                     if (false == int.TryParse(strStart, out rangeOff)) {
                         return false;
