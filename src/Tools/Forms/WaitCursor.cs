@@ -13,7 +13,7 @@ namespace Tools.Forms {
 		/// </summary>
 		private int						CursorCount;
 
-								public WaitCursor(){
+		public WaitCursor(){
 		}
 
 		//------------------------------------------------
